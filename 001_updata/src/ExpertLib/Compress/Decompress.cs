@@ -1,6 +1,7 @@
 namespace ExpertLib.Compress
 {
   using System;
+  using System.IO;
   using ICSharpCode.SharpZipLib.Zip;
 
   #region Argument Classes
@@ -294,4 +295,163 @@ namespace ExpertLib.Compress
       string currentFileName;
   }
   #endregion
+
+  /// <summary>
+  /// エラー発生後の処理手順
+  /// </summary>
+  public enum FailueProcess
+  {
+      /// <summary>
+      /// 処理を中止する
+      /// </summary>
+      Exit,
+      /// <summary>
+      /// 同じファイルを再試行する
+      /// </summary>
+      Retry,
+      /// <summary>
+      /// 無視して次のファイルへ進む
+      /// </summary>
+      Ignore
+  }
+
+  /// <summary>
+  /// 解凍クラス
+  /// </summary>
+  public class Decompress
+  {
+      /// <summary>
+      /// 解凍進行状況通知イベント
+      /// </summary>
+      public event EventHandler<DecompressProcessEventArgs> DecompressProcess;
+
+      /// <summary>
+      /// 解凍ファイル通知イベント
+      /// </summary>
+      public event EventHandler<DecompressFileEventArgs> DecompressFile;
+
+      /// <summary>
+      /// エラー通知イベント
+      /// </summary>
+      public event EventHandler<FailueEventArgs> Failue;
+
+      /// <summary>
+      /// 圧縮ファイルを指定ディレクトリに解凍する
+      /// </summary>
+      /// <param name="compressFileName">圧縮ファイル名</param>
+      /// <param name="outputDirectory">出力先ディレクトリ</param>
+      /// <returns>すべて処理した場合は true、途中で中止した場合は false</returns>
+      public bool Execute(string compressFileName, string outputDirectory)
+      {
+          using (ZipFile zipFile = new ZipFile(compressFileName))
+          {
+              DecompressProcessEventArgs process = new DecompressProcessEventArgs();
+              process.CompresFileName = compressFileName;
+              foreach (ZipEntry entry in zipFile)
+              {
+                  if (entry.IsDirectory)
+                  {
+                      process.DirectoryCount++;
+                  }
+                  else if (entry.IsFile)
+                  {
+                      process.FileCount++;
+                  }
+              }
+
+              foreach (ZipEntry entry in zipFile)
+              {
+                  process.CurrentFileName = entry.Name;
+                  this.OnDecompressProcess(process);
+                  if (process.Cancel)
+                  {
+                      return false;
+                  }
+
+                  while (true)
+                  {
+                      try
+                      {
+                          this.ExtractEntry(zipFile, entry, outputDirectory);
+                          break;
+                      }
+                      catch (Exception ex)
+                      {
+                          // ハンドラがない場合は Exit のまま中止する
+                          FailueEventArgs failue = new FailueEventArgs(entry.Name, ex);
+                          if (this.Failue != null)
+                          {
+                              this.Failue(this, failue);
+                          }
+                          if (failue.FailueProcess == FailueProcess.Exit)
+                          {
+                              return false;
+                          }
+                          if (failue.FailueProcess == FailueProcess.Ignore)
+                          {
+                              break;
+                          }
+                      }
+                  }
+
+                  if (entry.IsDirectory)
+                  {
+                      process.CurrentDirectoryCount++;
+                  }
+                  else if (entry.IsFile)
+                  {
+                      process.CurrentFileCount++;
+                  }
+              }
+
+              // 最後の通知で処理進行率は 100 になる
+              this.OnDecompressProcess(process);
+              return true;
+          }
+      }
+
+      /// <summary>
+      /// エントリを一つ解凍する
+      /// </summary>
+      private void ExtractEntry(ZipFile zipFile, ZipEntry entry, string outputDirectory)
+      {
+          string path = Path.Combine(outputDirectory, entry.Name);
+          if (entry.IsDirectory)
+          {
+              Directory.CreateDirectory(path);
+              return;
+          }
+
+          Directory.CreateDirectory(Path.GetDirectoryName(path));
+          DecompressFileEventArgs file = new DecompressFileEventArgs(entry.Name);
+          file.FileSize = entry.Size;
+          file.CompressSize = entry.CompressedSize;
+          byte[] buffer = new byte[4096];
+          using (Stream input = zipFile.GetInputStream(entry))
+          using (FileStream output = File.Create(path))
+          {
+              int count;
+              while ((count = input.Read(buffer, 0, buffer.Length)) > 0)
+              {
+                  output.Write(buffer, 0, count);
+                  file.CurrentSize += count;
+                  if (this.DecompressFile != null)
+                  {
+                      this.DecompressFile(this, file);
+                  }
+              }
+          }
+      }
+
+      /// <summary>
+      /// 解凍進行状況を通知する
+      /// </summary>
+      private void OnDecompressProcess(DecompressProcessEventArgs e)
+      {
+          if (this.DecompressProcess != null)
+          {
+              this.DecompressProcess(this, e);
+          }
+      }
+  }
 }
