@@ -44,14 +44,16 @@ public class DecompressTests : IDisposable
     {
         var decompress = new Decompress();
         DecompressProcessEventArgs last = null;
+        var values = new List<int>();
         var completed = new List<string>();
-        decompress.DecompressProcess += (s, e) => last = e;
+        decompress.DecompressProcess += (s, e) => { last = e; values.Add(e.ProcessValue); };
         decompress.DecompressFile += (s, e) => { if (e.CurrentSize == e.FileSize) completed.Add(e.FileName); };
 
         Assert.True(decompress.Execute(zip, output));
         Assert.Equal("a.txt", Read("a.txt"));
         Assert.Equal("sub/b.txt", Read("sub/b.txt"));
-        Assert.Equal(new[] { 2L, 1L, 2L, 1L, 100L }, new[] { last.FileCount, last.DirectoryCount, last.CurrentFileCount, last.CurrentDirectoryCount, last.ProcessValue });
+        Assert.Equal(new[] { 2L, 1L, 2L, 1L }, new[] { last.FileCount, last.DirectoryCount, last.CurrentFileCount, last.CurrentDirectoryCount });
+        Assert.Equal(new[] { 0, 33, 66, 100 }, values);
         Assert.Equal(zip, last.CompresFileName);
         Assert.Equal(new[] { "a.txt", "sub/b.txt" }, completed);
     }

@@ -51,6 +51,7 @@ public class PictureButtonTests
         Assert.Same(button.ImageNormal, button.Image);
 
         button.Checked = true;
+        Assert.Same(button.ImageDown, button.Image);
         button.Hover();
         Assert.Same(button.ImageDown, button.Image);
         button.Release();
