@@ -15,7 +15,7 @@ namespace updata
             Boolean bRun = false; // 用于判断程序是否已经运行过的变量。
             // The mutex is created already owned. bRun is true only when this call created it, so
             // a second copy gets false and exits.
-            Mutex MyMute = new Mutex(true, "MutexName", out bRun);
+            Mutex MyMutex = new Mutex(true, "MutexName", out bRun);
             if (bRun)
             {
                 var param = false;
@@ -29,7 +29,7 @@ namespace updata
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new Form1(param));
                 // Released only after Run returns, so ownership lasts as long as the main window.
-                MyMute.ReleaseMutex();//释放互斥体（对象）
+                MyMutex.ReleaseMutex();//释放互斥体（对象）
             }
             else
             {
