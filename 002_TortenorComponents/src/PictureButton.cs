@@ -15,7 +15,7 @@ namespace Tortenor.Components
 	/// </summary>
 	public class PictureButton : PictureBox
 	{
-		private Image _imageNormalI;
+		private Image _imageNormal;
 		private Image _imageOver;
 		private Image _imageDown;
 		private Image _imageUnable;
@@ -29,16 +29,16 @@ namespace Tortenor.Components
 		[DefaultValue(null)]
 		public Image ImageNormal{
 			set{	
-				_imageNormalI=value;
+				_imageNormal=value;
 				// While disabled the normal image is only stored; it is shown when the control is
 				// enabled again.
-				if (!(Enabled) || _imageNormalI==null)
+				if (!(Enabled) || _imageNormal==null)
 					return;
-				Image=_imageNormalI;
+				Image=_imageNormal;
 				AutoSizeImage();
 			}
 			get{ 
-				return _imageNormalI;
+				return _imageNormal;
 			}
 		}
 		/// <summary>
@@ -125,8 +125,8 @@ namespace Tortenor.Components
 				}
 				else
 				{
-					if (!_checked && _imageNormalI!=null)
-						Image=_imageNormalI;
+					if (!_checked && _imageNormal!=null)
+						Image=_imageNormal;
 				}
 			}
 			get{ 
@@ -270,7 +270,7 @@ namespace Tortenor.Components
 						Image=_imageDown;
 						break;
 					default:
-						Image=_imageNormalI;
+						Image=_imageNormal;
 						break;
 				}
 			//去除不明图片时设为普通图片
@@ -278,9 +278,9 @@ namespace Tortenor.Components
 			
 			// If the chosen state image is null, fall back to the normal image; if that is also
 			// null, Image stays null.
-			if (Image==null && _imageNormalI!=null)
+			if (Image==null && _imageNormal!=null)
 			{
-				Image=_imageNormalI;
+				Image=_imageNormal;
 			}
 
 		}
