@@ -136,7 +136,7 @@ namespace Tortenor.Components
 
 
 		private System.ComponentModel.IContainer components = null;
-        		public PictureButton()
+		public PictureButton()
 		{
 			InitializeComponent();
 			InitializePictureButton();
@@ -301,7 +301,7 @@ namespace Tortenor.Components
 			base.Dispose( disposing );
 		}
 
-        			#region Component Designer generated code
+		#region Component Designer generated code
 		/// <summary> 
 		/// 设计器支持所需的方法 - 不要使用代码编辑器会
 		/// 修改此方法的内容。
